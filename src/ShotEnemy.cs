@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ShotEnemy : ShotScript
+{
+    public override void HitEnemyShot(ShotScript enemyShot)
+    {
+        SpecialEffectsHelper.Instance.HitPlayer(transform.position);
+        base.HitEnemyShot(enemyShot);
+    }
+}

@@ -108,7 +108,7 @@ class PlayerScript : GameEntity
                             this.SetUpPowerUp();
                         }
                     }
-                    SoundEffectsHelper.Instance.MakePlayerShotSound(this.transform.position);
+                    SoundEffectsHelper.instance.MakePlayerShotSound(this.transform.position);
                 }
             }
         }
@@ -152,7 +152,7 @@ class PlayerScript : GameEntity
         PowerUp powerUp = collider.gameObject.GetComponentInParent<PowerUp>();
         if (powerUp != null)
         {
-            SoundEffectsHelper.Instance.MakeCollectable1Sound(this.transform.position);
+            SoundEffectsHelper.instance.MakeCollectable1Sound(this.transform.position);
             this.playerHealth.AddHealth(powerUp.hp);
             isLooted = true;
 

@@ -1,0 +1,5 @@
+// Base class for menu screens.
+using UnityEngine;
+
+public abstract class ScreenAbstract : MonoBehaviour {
+}

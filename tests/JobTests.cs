@@ -32,6 +32,7 @@ public class JobTests : GameTest {
 		Assert.True(Game.ModelGame.instance.playerAlive);
 		Assert.Same(Find("Player"), Game.ModelGame.instance.playerGameObj);
 		Assert.True(Get<AudioSource>("Music").mute);
+		Assert.DoesNotContain("sound: Music", Output);
 	}
 
 	[Fact]
@@ -295,7 +296,7 @@ public class JobTests : GameTest {
 		Controller.SetSFXMute(true);
 		Get<HealthScript>("Enemy1").Kill();
 		Engine.Frame();
-		Assert.DoesNotContain("sound:", Output);
+		Assert.DoesNotContain("sound: explosionSound", Output);
 		Controller.SetSFXMute(false);
 		Get<HealthScript>("Enemy2").Kill();
 		Engine.Frame();

@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 static class Program {
@@ -10,6 +11,7 @@ static class Program {
 		Application.isMobilePlatform = args.Contains("--mobile");
 		Scenes.Register();
 		Application.LoadLevel("Start Screen");
+		Engine.Frame();
 		Engine.Frame();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
@@ -52,15 +54,19 @@ static class Program {
 
 	static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
-	/// <summary>A UI button: the public method of the named object's script (a clone's "(Clone)" may be left out).</summary>
+	/// <summary>A UI button: the public method of the named object's script (a clone's "(Clone)" may be left out),
+	/// or a debug button's public static method of the game's class of that name, such as Controller's.</summary>
 	static void Click(string objectName, string method) {
 		MonoBehaviour script = Engine.SceneObjects.Where(go => go.activeInHierarchy && (go.name == objectName || go.name == objectName + "(Clone)"))
 			.SelectMany(go => go.GetComponents<MonoBehaviour>())
 			.FirstOrDefault(b => b.GetType().GetMethod(method, Type.EmptyTypes) != null);
-		if (script == null) {
-			Console.WriteLine("no button " + method + " on " + objectName);
-		} else {
+		MethodInfo debugButton = typeof(Controller).Assembly.GetType(objectName)?.GetMethod(method, BindingFlags.Public | BindingFlags.Static, Type.EmptyTypes);
+		if (script != null) {
 			Engine.Click(script, method);
+		} else if (debugButton != null) {
+			debugButton.Invoke(null, null);
+		} else {
+			Console.WriteLine("no button " + method + " on " + objectName);
 		}
 	}
 

@@ -27,6 +27,8 @@ public static class Scenes {
 	static void BuildLevel() {
 		Prefabs p = new Prefabs();
 		Camera();
+		// MainGame comes before Music, so that it applies the saved mute before the music plays on awake.
+		MainGame main = Make("MainGame").AddComponent<MainGame>();
 		Make("Music").AddComponent<AudioSource>().clip = new AudioClip("Music");
 		Make("EventSystem").AddComponent<EventSystem>();
 
@@ -67,7 +69,6 @@ public static class Scenes {
 			Engine.Set(hud, colour + "PowerUp_txt", Text(colour + "PowerUpText", button));
 		}
 
-		MainGame main = Make("MainGame").AddComponent<MainGame>();
 		Engine.Set(main, "gameLevelOverMenu", p.levelOverMenu);
 		Engine.Set(main, "menuCanvas", canvas.AddComponent<Canvas>());
 
@@ -108,6 +109,7 @@ public static class Scenes {
 
 	static void PlayersWeapon(GameObject player, string name, float angle, WeaponScript.WeaponTypes type, Prefabs p) {
 		PlayersWeapon weapon = Weapon<PlayersWeapon>(player, name, 0.6f, angle, type, p.shotPlayer);
+		weapon.shootingRate = 0.4f;
 		weapon.shotPrefabPowerUp3 = p.shotPowerUp3.transform;
 		weapon.powerUp1ShotEffectPrefab = p.powerUp1ShotEffect;
 	}
@@ -161,7 +163,9 @@ public static class Scenes {
 		enemy.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
 		enemy.GetComponent<Enemy3>().collisionPlayerInstantDeath = true;
 		GameObject body = Make("Enemy3Body", enemy.transform);
-		body.AddComponent<AudioSource>().clip = new AudioClip("Beams");
+		AudioSource sound = body.AddComponent<AudioSource>();
+		sound.clip = new AudioClip("Beams");
+		sound.playOnAwake = false;
 		Enemy3Body beams = body.AddComponent<Enemy3Body>();
 		beams.beamTargetLeft = BeamTarget("BeamTargetLeft", body);
 		beams.beamTargetRight = BeamTarget("BeamTargetRight", body);

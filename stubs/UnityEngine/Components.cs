@@ -198,6 +198,13 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public bool mute;
 		public bool ignoreListenerVolume;
+		public bool playOnAwake = true;
+
+		void OnEnable() {
+			if (playOnAwake) {
+				Play();
+			}
+		}
 
 		public void Play() {
 			if (!mute) {

@@ -78,5 +78,11 @@ public abstract class GameTest : IDisposable {
 		return condition();
 	}
 
+	protected static void KillAllEnemies() {
+		foreach (HealthScript enemy in Find("Enemies").GetComponentsInChildren<HealthScript>()) {
+			enemy.Kill();
+		}
+	}
+
 	protected static void MoveTo(GameObject go, GameObject target) { go.transform.position = target.transform.position; }
 }

@@ -233,9 +233,7 @@ public class JobTests : GameTest {
 	public void AllEnemiesGoneWinsTheLevelSavesAndOffersTheNext() {
 		Level(1);
 		Player.invincible = true;
-		foreach (HealthScript enemy in Find("Enemies").GetComponentsInChildren<HealthScript>()) {
-			enemy.Kill();
-		}
+		KillAllEnemies();
 		Engine.Run(2.9f);
 		Assert.Null(Find("LevelOverMenu(Clone)"));
 		Engine.Run(0.2f);
@@ -246,9 +244,7 @@ public class JobTests : GameTest {
 		Click("LevelOverMenu(Clone)", "NextLevel");
 		Assert.Equal("Level 2", Scene);
 		Engine.Frame();
-		foreach (HealthScript enemy in Find("Enemies").GetComponentsInChildren<HealthScript>()) {
-			enemy.Kill();
-		}
+		KillAllEnemies();
 		Engine.Run(3.1f);
 		Click("LevelOverMenu(Clone)", "MainMenu");
 		Assert.Equal("Start Screen", Scene);

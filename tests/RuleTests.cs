@@ -142,9 +142,7 @@ public class RuleTests : GameTest {
 	[Fact]
 	public void PausedTimeHoldsTheLevelOverMenuBack() {
 		Level(1);
-		foreach (HealthScript enemy in Find("Enemies").GetComponentsInChildren<HealthScript>()) {
-			enemy.Kill();
-		}
+		KillAllEnemies();
 		Engine.Frame();
 		Game.ControllerGame.Instance.PauseGame();
 		Engine.Run(5);

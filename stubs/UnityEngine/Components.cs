@@ -74,7 +74,7 @@ namespace UnityEngine {
 		public float aspect = 16f / 9f;
 
 		public static Camera main {
-			get { return Engine.SceneObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+			get { return Engine.objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
 		}
 
 		public Vector3 ViewportToWorldPoint(Vector3 position) {

@@ -167,7 +167,7 @@ namespace UnityEngine {
 
 		/// <summary>An active object of the scene with that name.</summary>
 		public static GameObject Find(string name) {
-			return Engine.SceneObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+			return Engine.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 		}
 	}
 

@@ -39,32 +39,17 @@ namespace Game {
 
 		public int PlayersHealth {
 			get { return playersHealth; }
-			set {
-				if (playersHealth != value) {
-					playersHealth = value;
-					Raise(PlayerHealthUpdated);
-				}
-			}
+			set { Change(ref playersHealth, value, PlayerHealthUpdated); }
 		}
 
 		public int PlayersShieldPower {
 			get { return playersShieldPower; }
-			set {
-				if (playersShieldPower != value) {
-					playersShieldPower = value;
-					Raise(PlayerHealthUpdated);
-				}
-			}
+			set { Change(ref playersShieldPower, value, PlayerHealthUpdated); }
 		}
 
 		public int EnemiesAlive {
 			get { return enemiesAlive; }
-			set {
-				if (enemiesAlive != value) {
-					enemiesAlive = value;
-					Raise(EnemiesAliveUpdated);
-				}
-			}
+			set { Change(ref enemiesAlive, value, EnemiesAliveUpdated); }
 		}
 
 		public void AllEnemiesDestroyed() {
@@ -81,6 +66,13 @@ namespace Game {
 			if (!levelOver) {
 				levelOver = true;
 				Raise(LevelOverEvent);
+			}
+		}
+
+		private void Change(ref int field, int value, System.EventHandler handler) {
+			if (field != value) {
+				field = value;
+				Raise(handler);
 			}
 		}
 

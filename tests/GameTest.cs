@@ -84,5 +84,13 @@ public abstract class GameTest : IDisposable {
 		}
 	}
 
+	/// <summary>Kills Enemy1 and brings its health pickup to the player at full health, which raises the shield.</summary>
+	protected static void RaiseShield() {
+		Get<HealthScript>("Enemy1").Kill();
+		Engine.Frame();
+		MoveTo(Find("Ammino(Clone)"), Find("Player"));
+		Engine.Frame();
+	}
+
 	protected static void MoveTo(GameObject go, GameObject target) { go.transform.position = target.transform.position; }
 }

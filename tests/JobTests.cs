@@ -138,10 +138,7 @@ public class JobTests : GameTest {
 	[Fact]
 	public void HealingPastFullRaisesAShieldThatDrainsAndBreaksOnAHit() {
 		Level(1);
-		Get<HealthScript>("Enemy1").Kill();
-		Engine.Frame();
-		MoveTo(Find("Ammino(Clone)"), Find("Player"));
-		Engine.Frame();
+		RaiseShield();
 		Assert.NotNull(Find("BubbleShield(Clone)"));
 		Assert.True(Player.invincible);
 		Assert.Equal("SHIELD 100", Text("HealthText"));

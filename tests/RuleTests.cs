@@ -129,10 +129,7 @@ public class RuleTests : GameTest {
 	[Fact]
 	public void ShieldRunsOutAndLeavesThePlayerVulnerable() {
 		Level(1);
-		Get<HealthScript>("Enemy1").Kill();
-		Engine.Frame();
-		MoveTo(Find("Ammino(Clone)"), Find("Player"));
-		Engine.Frame();
+		RaiseShield();
 		Assert.True(Player.invincible);
 		Assert.True(RunUntil(() => Find("BubbleShield(Clone)") == null, 11));
 		Assert.False(Player.invincible);

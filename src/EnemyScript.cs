@@ -158,7 +158,7 @@ abstract class EnemyScript : GameEntity
         if (this.hasSpawn)
         {
             this.health.hp = this.health.hp + 10;
-            this.health.maxHP = Mathf.Clamp(this.health.maxHP, this.health.maxHP, this.health.hp);
+            this.health.maxHP = Mathf.Max(this.health.maxHP, this.health.hp);
             this.energized = true;
             this.AddStasis();
         }

@@ -66,6 +66,11 @@ public class GameHUD : MonoBehaviour
     {
         gameModel.PlayerHealthUpdated -= PlayersHealthUpdated;
         gameModel.EnemiesAliveUpdated -= EnemiesAliveUpdated;
+        // A disposed ControllerGame has already dropped its AmmoManager and that one's listeners.
+        if (controllerGame.AmmoManager != null)
+        {
+            controllerGame.AmmoManager.AmmoAmountUpdated -= AmmoAmountUpdatedHandler;
+        }
         gameModel = null;
         model = null;
         controllerGame = null;

@@ -98,7 +98,8 @@ class PlayerScript : GameEntity
 
                 if (sms)
                 {
-                    for (uint i = 0; i < controllerGame.AmmoManager.AmmoCount; i++)
+                    // Backwards, so that removing a spent ammo moves none that is still to fire.
+                    for (uint i = controllerGame.AmmoManager.AmmoCount; i-- > 0; )
                     {
                         PowerUpAmmo powerUp = controllerGame.AmmoManager.GetAmmoByPosition(i);
                         powerUp.Fire(1);

@@ -93,6 +93,7 @@ public class JobTests : GameTest {
 		Assert.True(RunUntil(() => movement.state == EnemyMovement.State.SecondAttack, 8));
 		Assert.True(RunUntil(() => movement.state == EnemyMovement.State.FirstAttack, 5));
 		Assert.Equal(20, Get<HealthScript>("Enemy1").hp);
+		Assert.Equal(20, Get<HealthScript>("Enemy1").maxHP);
 		Assert.True(Find("Enemy1").transform.position.x > Camera.main.transform.position.x + 5f * 16f / 9f);
 	}
 

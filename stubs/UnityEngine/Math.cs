@@ -109,6 +109,7 @@ namespace UnityEngine {
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
+		public static int Max(int a, int b) { return Math.Max(a, b); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
 		public static float Clamp(float value, float min, float max) {

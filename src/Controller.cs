@@ -22,7 +22,7 @@ public class Controller  {
 		if (!Model.instance.initialized) {
 			Model.instance.Init();
 			//KnockOff a way to make sure first level is always unlocked
-			Model.instance.levelsUnlocked.Add((uint)1);
+			Model.instance.levelsUnlocked.Add(1);
 			LoadSavedData();//Will Load saved Stuff so what was saved is not lost, Remember the Levels unlocked Slot 0 should never be overwritten
 
 		}
@@ -106,7 +106,7 @@ public class Controller  {
 		Model.instance.levelsBeat.Clear();
 		Model.instance.level = 1;
 		Model.instance.levelsUnlocked.Clear();
-		Model.instance.levelsUnlocked.Add((uint)1);
+		Model.instance.levelsUnlocked.Add(1);
 	}
 
 	public static void GameOver() {

@@ -55,8 +55,7 @@ public class EnemyFactory : MonoBehaviour
 		    List<Transform> currentEnemiesGameObject = new List<Transform>();
 		    for(int i=0;i<scriptArray.Length;i++)
 		    {
-			    Transform temp = scriptArray[i].transform;
-			    currentEnemiesGameObject.Add(temp);
+			    currentEnemiesGameObject.Add(scriptArray[i].transform);
 		    }
 		    currentEnemiesGameObject = currentEnemiesGameObject.OrderBy(t => t.position.x).ToList();
 			
@@ -67,7 +66,7 @@ public class EnemyFactory : MonoBehaviour
                 int randomIndex = Random.Range(0, enemies.Count);
                 EnemyData enemyData = enemies[randomIndex];
 
-                GameObject clone = (GameObject)Instantiate(enemyData.EnemyObject);
+                GameObject clone = Instantiate(enemyData.EnemyObject);
                 clone.transform.parent = transform;
                 clone.transform.position = lastGameObjectPos;
 

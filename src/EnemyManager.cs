@@ -25,8 +25,7 @@ public class EnemyManager : MonoBehaviour
 
         for (var i = 0; i < enemies.Length; i++)
         {
-            var transform = enemies[i].transform;
-            tempEnemies.Add(transform);
+            tempEnemies.Add(enemies[i].transform);
         }
 
         // sort

@@ -73,8 +73,7 @@ public class EnemyMovement : MoveScript
 
         if (steadyDirectionCnt == steadyDirectionPause)
         {
-            float v = UnityEngine.Random.Range(-1f, 1f);
-            direction.y = v;
+            direction.y = UnityEngine.Random.Range(-1f, 1f);
             switchDirectionCnt = 0;
             steadyDirectionCnt++;
         }

@@ -40,7 +40,7 @@ abstract class EnemyScript : GameEntity
         this.health = GetComponent<HealthScript>();
         this.SelectWeapon();
         this.weapons = GetComponentsInChildren<WeaponScript>();
-        this.moveScript = GetComponent<EnemyMovement>(); ;
+        this.moveScript = GetComponent<EnemyMovement>();
         this.startPosition = this.transform.position - Camera.main.transform.position;
         this.animator = GetComponent<Animator>();
 
@@ -89,7 +89,7 @@ abstract class EnemyScript : GameEntity
             float downBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, zDistance)).y;
 
             float distanceRight = rightBorder - leftBorder;
-            float startAttack = distanceRight * (float)this.secondAttackStartPercentDistance / 100f;
+            float startAttack = distanceRight * this.secondAttackStartPercentDistance / 100f;
 
             this.transform.position = new Vector3(
                 this.transform.position.x,
@@ -174,8 +174,8 @@ abstract class EnemyScript : GameEntity
         int nAmminos = Mathf.RoundToInt(this.health.maxHP / 10);
         for (int i = 0; i < nAmminos; i++)
         {
-            var tmp = (Transform)Instantiate(amminoPrefab);
-            tmp.position = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z + 1);
+            Transform ammino = Instantiate(amminoPrefab);
+            ammino.position = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z + 1);
         }
         Destroy(this.gameObject);
     }

@@ -104,7 +104,7 @@ public class GameHUD : MonoBehaviour
 
     void UpdatePlayersHealth()
     {
-        float currentHealthPercent = ((float)gameModel.PlayersHealth / (float)gameModel.playersMaxHealth);
+        float currentHealthPercent = (float)gameModel.PlayersHealth / gameModel.playersMaxHealth;
         if (currentHealthPercent >= 1f && gameModel.PlayersShieldPower > 0)
         {
             health_txt.text = string.Format("SHIELD " + gameModel.PlayersShieldPower);

@@ -122,7 +122,7 @@ public class HealthScript : MonoBehaviour {
 	public float Percent {
 		get {
 			// Example: hp 2 with maxHP 4 gives 0.5.
-			return (float)hp / (float)maxHP;
+			return (float)hp / maxHP;
 		}
 	}
 

@@ -45,7 +45,7 @@ class InGamePauseMenu : ScreenAbstract
 
     public void Help()
     {
-        GameObject tempMenu = Instantiate(helpMainInstructions);
+        Instantiate(helpMainInstructions);
     }
 
     public void Info()

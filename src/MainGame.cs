@@ -64,7 +64,7 @@ public class MainGame : MonoBehaviour {
 	void GameOver() {
 		StopCoroutine(GameOverCount());
 		Game.ControllerGame.Instance.GameOver();
-		GameObject goI = (GameObject)Instantiate(gameLevelOverMenu);
+		GameObject goI = Instantiate(gameLevelOverMenu);
 		// Passing false keeps the prefab's local layout instead of its world position under the
 		// canvas.
 		goI.transform.SetParent(menuCanvas.transform, false);

@@ -191,7 +191,7 @@ class PlayerScript : GameEntity
                 {
                     playerHealth.invincible = true;
 
-                    Transform shield = (Transform)Instantiate(this.BubbleShieldPrefab);
+                    Transform shield = Instantiate(this.BubbleShieldPrefab);
                     bubbleShield = shield.gameObject.GetComponent<BubbleShield>();
                     this.bubbleShield.addCharge();
                     

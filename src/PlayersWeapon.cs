@@ -16,16 +16,16 @@ public class PlayersWeapon : WeaponScript
         Transform shotTransform;
         if (activePowerUps.IndexOf(PowerUp.PowerUpType.Third) >= 0)
         {
-            shotTransform = Instantiate(this.shotPrefabPowerUp3) as Transform;
+            shotTransform = Instantiate(this.shotPrefabPowerUp3);
         }
         else
         {
-            shotTransform = Instantiate(shotPrefab) as Transform;
+            shotTransform = Instantiate(shotPrefab);
         }
 
         if (activePowerUps.IndexOf(PowerUp.PowerUpType.First) >= 0)
         {
-            GameObject powerUp1ShotEffect = Instantiate(this.powerUp1ShotEffectPrefab) as GameObject;
+            GameObject powerUp1ShotEffect = Instantiate(this.powerUp1ShotEffectPrefab);
             powerUp1ShotEffect.transform.parent = shotTransform.gameObject.transform;
             powerUp1ShotEffect.transform.localRotation = Quaternion.identity;
             powerUp1ShotEffect.transform.localPosition = new Vector3(0.1f, -0.18f, 0f);

@@ -141,21 +141,21 @@ public class Controller  {
 	/// unmuted becomes muted, muted becomes unmuted, and the result of SetMuteMusic is returned.
 	/// </summary>
 	public static bool MuteMusicToggle() {
-		bool reminder = true;
-		bool holder = Model.instance.GetMuteMusic();
+		bool mute = true;
+		bool muted = Model.instance.GetMuteMusic();
 		AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
-		switch (holder) {
+		switch (muted) {
 		case false:
-			music.mute = reminder;
-			holder = reminder;
+			music.mute = mute;
+			muted = mute;
 			break;
 		case true:
-			reminder = false;
-			music.mute = reminder;
-			holder = reminder;
+			mute = false;
+			music.mute = mute;
+			muted = mute;
 			break;
 		}
-		return Model.instance.SetMuteMusic(accessCode, holder);
+		return Model.instance.SetMuteMusic(accessCode, muted);
 	}
 
 	public static bool MuteSFXToggle() {

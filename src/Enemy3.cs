@@ -19,9 +19,9 @@ class Enemy3 : EnemyScript
 		body.gameObject.SetActive(true);
 	}
 
-	protected override void DisableEverthying()
+	protected override void DisableEverything()
     {
-        base.DisableEverthying();
+        base.DisableEverything();
 
         body.enabled = false;
         body.gameObject.SetActive(false);

@@ -131,9 +131,9 @@ public class Enemy3Body : MonoBehaviour
 		weaponColliderHorz.gameObject.transform.position = new Vector2(beamTargetLeft.transform.position.x + horzDistance * .5f, weaponColliderHorz.gameObject.transform.position.y);
 		weaponColliderHorz.size = new Vector2(horzDistance, weaponColliderHorz.size.y);
 		
-		float VertDistance = Vector2.Distance(beamTargetTop.transform.position, beamTargetBottom.transform.position);
-		weaponColliderVert.gameObject.transform.position = new Vector2(weaponColliderVert.gameObject.transform.position.x, beamTargetTop.transform.position.y - VertDistance * .5f);
-		weaponColliderVert.size = new Vector2(weaponColliderVert.size.x, VertDistance);
+		float vertDistance = Vector2.Distance(beamTargetTop.transform.position, beamTargetBottom.transform.position);
+		weaponColliderVert.gameObject.transform.position = new Vector2(weaponColliderVert.gameObject.transform.position.x, beamTargetTop.transform.position.y - vertDistance * .5f);
+		weaponColliderVert.size = new Vector2(weaponColliderVert.size.x, vertDistance);
 	}
 
 }

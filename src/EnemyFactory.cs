@@ -52,14 +52,14 @@ public class EnemyFactory : MonoBehaviour
             }
 
             EnemyScript[] scriptArray = GetComponentsInChildren<EnemyScript>();
-		    List<Transform> currentEnemiesGameObject = new List<Transform>();
+		    List<Transform> currentEnemies = new List<Transform>();
 		    for(int i=0;i<scriptArray.Length;i++)
 		    {
-			    currentEnemiesGameObject.Add(scriptArray[i].transform);
+			    currentEnemies.Add(scriptArray[i].transform);
 		    }
-		    currentEnemiesGameObject = currentEnemiesGameObject.OrderBy(t => t.position.x).ToList();
+		    currentEnemies = currentEnemies.OrderBy(t => t.position.x).ToList();
 			
-			lastGameObjectPos = currentEnemiesGameObject.LastOrDefault().position;
+			lastGameObjectPos = currentEnemies.LastOrDefault().position;
 
             while (enemies.Count > 0)
             {

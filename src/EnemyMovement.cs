@@ -40,16 +40,16 @@ public class EnemyMovement : MoveScript
         _state = State.FirstAttack;
     }
 
-    protected override void SetMovenment()
+    protected override void SetMovement()
     {
         switch (_state)
         {
             case State.FirstAttack:
                 SwitchDirection();
-                base.SetMovenment();
+                base.SetMovement();
                 break;
             case State.SecondAttack:
-                base.SetMovenment();
+                base.SetMovement();
                 Slow();
                 break;
         }

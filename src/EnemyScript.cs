@@ -51,7 +51,7 @@ abstract class EnemyScript : GameEntity
 
     void Start()
     {
-        this.DisableEverthying();
+        this.DisableEverything();
         this.StartEnemy();
     }
 
@@ -111,7 +111,7 @@ abstract class EnemyScript : GameEntity
 
     protected virtual void UpdateEnemy() { }
 
-    protected virtual void DisableEverthying()
+    protected virtual void DisableEverything()
     {
         this.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
 
@@ -183,7 +183,7 @@ abstract class EnemyScript : GameEntity
     protected virtual void AddStasis()
     {
         this.animator.SetTrigger("Idle");
-        this.DisableEverthying();
+        this.DisableEverything();
         this.enabled = false;
     }
 

@@ -64,10 +64,10 @@ public class MainGame : MonoBehaviour {
 	void GameOver() {
 		StopCoroutine(GameOverCount());
 		Game.ControllerGame.Instance.GameOver();
-		GameObject goI = Instantiate(gameLevelOverMenu);
+		GameObject levelOverMenu = Instantiate(gameLevelOverMenu);
 		// Passing false keeps the prefab's local layout instead of its world position under the
 		// canvas.
-		goI.transform.SetParent(menuCanvas.transform, false);
+		levelOverMenu.transform.SetParent(menuCanvas.transform, false);
 	}
 
 	void OnDestroy() {

@@ -36,10 +36,10 @@ public class MoveScript : MonoBehaviour {
 	}
 	
 	void Update() {
-		SetMovenment();
+		SetMovement();
 	}
 
-	protected virtual void SetMovenment() {
+	protected virtual void SetMovement() {
 		movement = new Vector2(
 			speed.x * direction.x,
 			speed.y * direction.y );

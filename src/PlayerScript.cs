@@ -85,18 +85,18 @@ class PlayerScript : GameEntity
 
             if (shoot)
             {
-                bool sms = false; // Запущен снаряд
+                bool shotLaunched = false;
 
                 foreach (WeaponScript weapon in this.weapons)
                 {
                     if (weapon != null && weapon.enabled && weapon.CanAttack)
                     {
                         weapon.Attack(false, this.GetComponent<Rigidbody2D>());
-                        sms = true;
+                        shotLaunched = true;
                     }
                 }
 
-                if (sms)
+                if (shotLaunched)
                 {
                     // Backwards, so that removing a spent ammo moves none that is still to fire.
                     for (uint i = controllerGame.AmmoManager.AmmoCount; i-- > 0; )
@@ -197,7 +197,7 @@ class PlayerScript : GameEntity
                     
                     bubbleShield.gameObject.transform.parent = this.transform;
                     bubbleShield.gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                    bubbleShield.PowerOutEvent += new System.EventHandler(this.BubbleShieldPowerOutdHandler);
+                    bubbleShield.PowerOutEvent += new System.EventHandler(this.BubbleShieldPowerOutHandler);
                     bubbleShield.PowerUpdateEvent += new System.EventHandler(this.BubbleShieldPowerUpdateHandler);
 
                     Game.ModelGame.instance.PlayersShieldPower = this.bubbleShield.Power;
@@ -221,19 +221,19 @@ class PlayerScript : GameEntity
     {
         bool damagePlayer = false;
 
-        EnemyScript exemy = collision.gameObject.GetComponent<EnemyScript>();
-        if (exemy != null)
+        EnemyScript enemy = collision.gameObject.GetComponent<EnemyScript>();
+        if (enemy != null)
         {
-            if (exemy.damageFromPlayerCollision)
+            if (enemy.damageFromPlayerCollision)
             {
-                var health = exemy.GetComponent<HealthScript>();
+                var health = enemy.GetComponent<HealthScript>();
                 if (health != null)
                 {
                     health.Damage(health.hp);
                 }
             }
 
-            if (exemy.collisionPlayerInstantDeath)
+            if (enemy.collisionPlayerInstantDeath)
             {
                 playerHealth.Kill();
             }
@@ -245,11 +245,11 @@ class PlayerScript : GameEntity
 
         if (damagePlayer)
         {
-            Game.ModelGame.instance.PlayersHealth = playerHealth.Damage(exemy.collisionDamageToPlayer);
+            Game.ModelGame.instance.PlayersHealth = playerHealth.Damage(enemy.collisionDamageToPlayer);
         }
     }
 
-    void BubbleShieldPowerOutdHandler(object sender, EventArgs e)
+    void BubbleShieldPowerOutHandler(object sender, EventArgs e)
     {
         KillBubbleShield();
     }
@@ -263,7 +263,7 @@ class PlayerScript : GameEntity
     {
         if (bubbleShield)
         {
-            bubbleShield.PowerOutEvent -= new System.EventHandler(BubbleShieldPowerOutdHandler);
+            bubbleShield.PowerOutEvent -= new System.EventHandler(BubbleShieldPowerOutHandler);
             bubbleShield.PowerUpdateEvent -= new System.EventHandler(BubbleShieldPowerUpdateHandler);
             playerHealth.invincible = false;
             Game.ModelGame.instance.PlayersShieldPower = 0;

@@ -21,10 +21,10 @@ public class RandomScrolling : ScrollingScript
         float bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distance)).y;
         if (!distanceSet) {
             Transform lastChild = aObjectPart.LastOrDefault();
-            Vector3 lastPOint = lastChild.transform.position;
+            Vector3 lastPoint = lastChild.transform.position;
             // Captured once and reused, so later pieces keep the spacing of the initial layout
             // rather than the current one.
-            startDistance = lastPOint - Camera.main.transform.position;
+            startDistance = lastPoint - Camera.main.transform.position;
             distanceSet = true;
         }
         

@@ -25,7 +25,7 @@ public class ShotPowerUp3 : ShotPlayer
 		float startAngle = Random.Range(0,360);
 		int numberOfShots = 3;
 
-		float shieldPowerUpAngle = 360/numberOfShots; // angle between shots
+		float angleBetweenShots = 360/numberOfShots;
 		// Now send shots out in a circle around parent
 		for(int i = 0; i < numberOfShots; i++)
         {
@@ -33,7 +33,7 @@ public class ShotPowerUp3 : ShotPlayer
 			shotTransform.position = transform.position;
 			shotTransform.rotation = this.transform.rotation;
 
-			float angle = startAngle + shieldPowerUpAngle * i;
+			float angle = startAngle + angleBetweenShots * i;
 
 			// Make child shot bullet face a different direction
 			shotTransform.Rotate(0,0,angle);
